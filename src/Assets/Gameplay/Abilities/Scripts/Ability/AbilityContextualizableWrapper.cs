@@ -1,0 +1,5 @@
+using Rentetor.Tools;
+namespace Rentetor.MetalSlug.Abilities
+{
+    public class AbilityContextualizableWrapper : ContextualizableAssetWrapper<Ability> { }
+}

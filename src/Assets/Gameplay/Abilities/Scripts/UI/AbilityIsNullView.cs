@@ -1,0 +1,21 @@
+using Rentetor.MetalSlug.Abilities;
+using Rentetor.Tools.ValueTarget;
+using UnityEngine;
+
+namespace Assets.Gameplay.Abilities.Scripts.UI
+{
+    [AddComponentMenu("MetalSlug/Abilities/AbilityIsNullView")]
+    class AbilityIsNullView : AbilityUiElement
+    {
+        
+        [SerializeField] private BoolTarget _isNull;
+        [SerializeField] private BoolTarget _isNotNull;
+
+        protected override void SetUp(AbilityContext ctx)
+        {
+            var is_null = ctx?.ability.IsNull() ?? true;
+            _isNull.SafeSetValue(is_null);
+            _isNotNull.SafeSetValue(!is_null);
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using Rentetor.Tools;
+using UnityEngine;
+
+namespace Rentetor.MetalSlug.Abilities.Descriptions
+{
+    public abstract class AbilityDescriptor : RentetorScriptableObject
+    {
+        public abstract bool TryGetDescription(Ability ability, out AbilityDescription description);
+        public abstract bool TryGetType(Ability ability, out AbilityType type);
+    }
+}

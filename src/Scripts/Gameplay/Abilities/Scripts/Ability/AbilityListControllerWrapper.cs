@@ -1,0 +1,9 @@
+using System;
+using Rentetor.Tools.GUI;
+
+
+namespace Rentetor.MetalSlug.Abilities
+{
+    [Serializable] 
+    public class AbilityListControllerWrapper : ListControllerWrapper<AbilityContext, AbilityList, AbilityListUIController, AbilitySelector> { }
+}
