@@ -140,7 +140,11 @@ namespace Rentetor.Tools
 
         public static void FreeOrGetCount<T>(this List<T> list, int count) where T : IPoolable, new()
         {
-            for (; list.Count > count; list.RemoveAt(list.Count - 1)) StaticPooler.Free(list[list.Count - 1]);
+            while (list.Count > count)
+            {
+                StaticPooler.Free(list[list.Count - 1]);
+                list.RemoveAt(list.Count - 1);
+            }
             while (list.Count < count) list.Add(StaticPooler<T>.Get());
         }
 

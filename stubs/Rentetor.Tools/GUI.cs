@@ -114,7 +114,11 @@ namespace Rentetor.Tools.GUI
 
         void Resize(int count)
         {
-            for (; _views.Count > count; _views.RemoveAt(_views.Count - 1)) Pooler.Release(_views[_views.Count - 1]);
+            while (_views.Count > count)
+            {
+                Pooler.Release(_views[_views.Count - 1]);
+                _views.RemoveAt(_views.Count - 1);
+            }
             while (_views.Count < count) _views.Add(Pooler.Get());
         }
     }
