@@ -151,7 +151,6 @@ namespace Example
 
         static string Body(AbilityDescriptor descriptor, Ability ability) => descriptor.TryGetDescription(ability, out var body) ? body.Description : null;
 
-        static string ShownViews() =>
-            string.Join(", ", Object.FindObjectsOfType<AbilityUIControllerItem>().Select(v => v.GetComponent<RentetorText>().text));
+        static string ShownViews() => string.Join(", ", Scene.ShownViews());
     }
 }

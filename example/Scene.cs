@@ -21,7 +21,7 @@ namespace Example
         readonly Dictionary<string, Component> _targets = new Dictionary<string, Component>();
         public readonly List<string> panelTargets = new List<string>();
 
-        public readonly Ability grenade1, grenade2, grenade3, armor1, armor2, medkit, broken1, broken3;
+        public readonly Ability grenade1, grenade2, grenade3, armor1, armor2, medkit, broken3;
         public readonly List<DependencyChain> dependencyChains;
         public readonly AbilitiesSheet sheet;
         public readonly AbilitiesTable abilitiesTable;
@@ -57,7 +57,7 @@ namespace Example
             armor1 = Asset<Ability>("Heavy Armor.lvl1");
             armor2 = Asset<Ability>("Heavy Armor.lvl2");
             medkit = Asset<Ability>("Medkit", "_displayName", Text("ability.medkit", "Med Kit"));
-            broken1 = Asset<Ability>("Broken.lvl1");
+            var broken1 = Asset<Ability>("Broken.lvl1");
             broken3 = Asset<Ability>("Broken.lvl3");
             var deleted = Asset<Ability>("Broken.lvl2");
             Object.Destroy(deleted); // an asset deleted from the project: the slots that held it are empty
@@ -168,6 +168,10 @@ namespace Example
             _ => null
         };
 
+        // The texts of the ability views on screen, in the order they were made.
+        public static string[] ShownViews() =>
+            Object.FindObjectsOfType<AbilityUIControllerItem>().Select(v => v.GetComponent<RentetorText>().text).ToArray();
+
         GameObject Make(string name, bool prefab = false)
         {
             var gameObject = new GameObject(name);
@@ -229,9 +233,11 @@ namespace Example
         static FieldInfo Field(object target, string name)
         {
             const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-            var type = target.GetType();
-            while (type.GetField(name, flags) == null) type = type.BaseType;
-            return type.GetField(name, flags);
+            for (var type = target.GetType(); ; type = type.BaseType)
+            {
+                var field = type.GetField(name, flags);
+                if (field != null) return field;
+            }
         }
     }
 }

@@ -19,7 +19,7 @@ namespace Tests
 
         static string Names(IEnumerable<Ability> abilities) => string.Join(", ", abilities.Select(a => a == null ? "null" : a.UniqueId));
 
-        static string[] ShownViews() => Object.FindObjectsOfType<AbilityUIControllerItem>().Select(v => v.GetComponent<RentetorText>().text).ToArray();
+        static string[] ShownViews() => Scene.ShownViews();
 
         // An ability descriptor that gives a type; the module has none of its own.
         class TypeDescriptor : AbilityDescriptor
