@@ -56,9 +56,9 @@ namespace Rentetor.MetalSlug.Abilities.Descriptions
             return _formatter.Format(ability, format, value.GetLocalizedString(true));
         }
 
-        bool TryGetDescription(Ability ability, IEnumerable<AbilityDescriptor> descriptor, out AbilityDescription description)
+        bool TryGetDescription(Ability ability, IEnumerable<AbilityDescriptor> descriptors, out AbilityDescription description)
         {
-            foreach (var source in descriptor)
+            foreach (var source in descriptors)
             {
                 if (source.TryGetDescription(ability, out description)) return true;
             }
@@ -67,9 +67,9 @@ namespace Rentetor.MetalSlug.Abilities.Descriptions
             return false;
         }
 
-        bool TryGetType(Ability ability, IEnumerable<AbilityDescriptor> descriptor, out AbilityType type)
+        bool TryGetType(Ability ability, IEnumerable<AbilityDescriptor> descriptors, out AbilityType type)
         {
-            foreach (var source in descriptor)
+            foreach (var source in descriptors)
             {
                 if (source.TryGetType(ability, out type)) return true;
             }

@@ -14,10 +14,9 @@ namespace Rentetor.MetalSlug.Abilities.Descriptions
         {
             description = null;
 
-            if (!_textTable.TryGetValue(ability, out var description2)) return false;
+            if (!_textTable.TryGetValue(ability, out var text)) return false;
 
-            var description3 = description2.GetLocalizedString(true);
-            description = new AbilityDescription(description3);
+            description = new AbilityDescription(text.GetLocalizedString(true));
             return true;
         }
 

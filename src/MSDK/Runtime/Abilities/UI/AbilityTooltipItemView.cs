@@ -18,9 +18,9 @@ namespace Rentetor.MetalSlug.Abilities.Descriptions
         {
             if (_displayName != null) _displayName.SetLink(_linkFormatter.Format(ability, _format), ability.UniqueId);
 
-            var descriptions = _descriptions.GetTypeDescription(ability);
-            if (_shortType != null) _shortType.SetText(descriptions.shortType);
-            _costAdrenaline.SafeSetValue(descriptions.shortType.Contains("Adrenaline"));
+            var type = _descriptions.GetTypeDescription(ability);
+            if (_shortType != null) _shortType.SetText(type.shortType);
+            _costAdrenaline.SafeSetValue(type.shortType.Contains("Adrenaline"));
         }
 
         public void Prepare()

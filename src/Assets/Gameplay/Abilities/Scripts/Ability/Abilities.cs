@@ -9,44 +9,44 @@ namespace Rentetor.MetalSlug.Abilities
     {
         [SerializeField] private List<Ability> _abilities;
 
-        private List<Ability> Abs => _abilities ??= new List<Ability>(10);
+        private List<Ability> Items => _abilities ??= new List<Ability>(10);
         
-        public void Add(Abilities mods)
+        public void Add(Abilities other)
         {
-            if (mods == null)
+            if (other == null)
                 return;
-            foreach (var modifier in mods.Abs)
+            foreach (var ability in other.Items)
             {
-                Abs.Add(modifier);
+                Items.Add(ability);
             }
         }
 
         public void Add(List<Ability> abilities)
         {
-            Abs.AddRange(abilities);
+            Items.AddRange(abilities);
         }
 
-        public void Remove(Abilities mods)
+        public void Remove(Abilities other)
         {
-            foreach (var modifier in mods.Abs)
+            foreach (var ability in other.Items)
             {
-                Abs.Remove(modifier);
+                Items.Remove(ability);
             }
         }
 
         public bool Contains(Ability ability)
         {
-            return Abs.Contains(ability);
+            return Items.Contains(ability);
         }
         
         public void Fill(List<Ability> abilities)
         {
-            abilities.AddRangeNotNullNoDuplicate(Abs);
+            abilities.AddRangeNotNullNoDuplicate(Items);
         }
 
         public void Fill(HashSet<Ability> abilities)
         {
-            abilities.AddRangeNotNull(Abs);
+            abilities.AddRangeNotNull(Items);
         }
 
         public PoolableList<Ability> Pool(out List<Ability> abilities)
@@ -56,6 +56,6 @@ namespace Rentetor.MetalSlug.Abilities
             return pool;
         }
 
-        public void Clear() => Abs.Clear();
+        public void Clear() => Items.Clear();
     }
 }

@@ -48,8 +48,8 @@ namespace Rentetor.MetalSlug.Abilities
 
             foreach (var id in ids)
             {
-                var ab = GetAbilityImmediate(id);
-                abilities.AddNotNullNoDuplicate(ab);
+                var ability = GetAbilityImmediate(id);
+                abilities.AddNotNullNoDuplicate(ability);
             }
 
             return pool;

@@ -40,13 +40,13 @@ namespace Rentetor.MetalSlug.Abilities
 
         public void Synchronize(List<Ability> abilities, List<AbilityContext> contexts, bool getDescription = true)
         {
-            var uniques = abilities.SafeCount();
-            contexts.FreeOrGetCount(uniques);
+            var count = abilities.SafeCount();
+            contexts.FreeOrGetCount(count);
 
-            if (uniques <= 0)
+            if (count <= 0)
                 return;
 
-            for (int i = 0; i < uniques; i++)
+            for (int i = 0; i < count; i++)
             {
                 var ability= abilities[i];
                 var context = contexts[i];

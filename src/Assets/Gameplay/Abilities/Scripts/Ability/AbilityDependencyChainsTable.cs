@@ -164,8 +164,8 @@ namespace Rentetor.MetalSlug.Abilities
             for (int i = abilities.Count - 1; i >= 0; i--)
             {
                 var ability = abilities[i];
-                var lvl = GetBaseLevel(ability);
-                if (ability != lvl)
+                var baseLevel = GetBaseLevel(ability);
+                if (ability != baseLevel)
                 {
                     abilities.RemoveAt(i);
                 }

@@ -22,10 +22,10 @@ namespace Rentetor.MetalSlug.Abilities
         public void SetItems(IEnumerable<Ability> abilities)
         {
             var contexts = Contexts;
-            using (abilities.Pool(out var _abilities))
+            using (abilities.Pool(out var list))
             {
-                _contextFactory.Synchronize(_abilities, contexts, _getDescriptions);
-                this._abilities.SetItems(contexts);
+                _contextFactory.Synchronize(list, contexts, _getDescriptions);
+                _abilities.SetItems(contexts);
             }
         }
     }

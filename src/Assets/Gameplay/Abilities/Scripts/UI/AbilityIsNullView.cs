@@ -13,9 +13,9 @@ namespace Assets.Gameplay.Abilities.Scripts.UI
 
         protected override void SetUp(AbilityContext ctx)
         {
-            var is_null = ctx?.ability.IsNull() ?? true;
-            _isNull.SafeSetValue(is_null);
-            _isNotNull.SafeSetValue(!is_null);
+            var isNull = ctx?.ability.IsNull() ?? true;
+            _isNull.SafeSetValue(isNull);
+            _isNotNull.SafeSetValue(!isNull);
         }
     }
 }
