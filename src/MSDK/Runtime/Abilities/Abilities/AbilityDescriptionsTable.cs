@@ -44,7 +44,7 @@ namespace Rentetor.MetalSlug.Abilities.Descriptions
             description = new Description<Ability>(ability, body);
             description.AddItem(EItemType.Generic, title);
             description.AddItem(EItemType.Generic, typeTxt);
-            if (!ListExtensions.IsNullOrEmpty(body)) description.AddItem(EItemType.NewLine);
+            if (!string.IsNullOrEmpty(body)) description.AddItem(EItemType.NewLine);
             return true;
         }
 

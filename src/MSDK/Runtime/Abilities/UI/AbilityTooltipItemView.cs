@@ -7,7 +7,7 @@ namespace Rentetor.MetalSlug.Abilities.Descriptions
     [AddComponentMenu("MetalSlug/Team Selection/UI/AbilityTooltipItemView")]
     public class AbilityTooltipItemView : MonoBehaviour, IPoolable
     {
-        [SerializeField] Rentetor.Tools.Formatter _linkFormatter;
+        [SerializeField] Formatter _linkFormatter;
         [SerializeField] SFormat _format;
         [SerializeField] AbilityDescriptionsTable _descriptions;
         [SerializeField] RentetorText _displayName;
